@@ -22,9 +22,9 @@ namespace ValnoDor.ElsaNo.Common
             string[] arrCookie = cookieStr.Split(';');
             foreach (var item in arrCookie)
             {
-                // Only the first '=' matters here: a value that itself contains '=' keeps just the
-                // text up to the next '=', and parts with no '=' are skipped.
-                string[] arrCookieKV = item.Split('=');
+                // Only the first '=' splits name from value, so a value may itself contain '=';
+                // parts with no '=' are skipped.
+                string[] arrCookieKV = item.Split(new char[] { '=' }, 2);
                 if (arrCookieKV.Length < 2)
                     continue;
                 string value = arrCookieKV[1].Trim();
@@ -98,6 +98,8 @@ namespace ValnoDor.ElsaNo.Common
                 // other overload.
                 StreamReader sr = new StreamReader(aWebRespond.GetResponseStream(), Encoding.Default);
                 getHtml = sr.ReadToEnd();
+                sr.Close();
+                aWebRespond.Close();
             }
             catch (Exception)
             {
