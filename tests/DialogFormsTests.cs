@@ -30,11 +30,6 @@ namespace Tests
             return null;
         }
 
-        static Control Named(Form form, string name)
-        {
-            return form.Controls[name];
-        }
-
         /// <summary>The open form that is none of ours: Mono shows a MessageBox or a SaveFileDialog as one.</summary>
         static Form Other(params Form[] ours)
         {
@@ -59,7 +54,7 @@ namespace Tests
             using (FrmDisplayMsg form = new FrmDisplayMsg("结果", new string[] { "一", "二" }))
             {
                 form.Show();
-                RichTextBox text = (RichTextBox)Named(form, "rtbMsg");
+                RichTextBox text = (RichTextBox)form.Controls["rtbMsg"];
                 Assert.Equal("结果", form.Text);
                 Assert.Equal(new string[] { "一", "二" }, text.Lines);
                 Assert.True(text.ReadOnly);
@@ -69,10 +64,10 @@ namespace Tests
         [Fact]
         public void DisplayMsg_LaysOutStringArrayListAndTitleLines()
         {
-            Assert.Equal(new string[] { "只一行" }, ((RichTextBox)Named(new FrmDisplayMsg("t", "只一行"), "rtbMsg")).Lines);
-            Assert.Equal(new string[] { "a", "b" }, ((RichTextBox)Named(new FrmDisplayMsg("t", new ArrayList { "a", "b" }), "rtbMsg")).Lines);
+            Assert.Equal(new string[] { "只一行" }, ((RichTextBox)new FrmDisplayMsg("t", "只一行").Controls["rtbMsg"]).Lines);
+            Assert.Equal(new string[] { "a", "b" }, ((RichTextBox)new FrmDisplayMsg("t", new ArrayList { "a", "b" }).Controls["rtbMsg"]).Lines);
             Assert.Equal(new string[] { "T1", "T2", "m1", "m2", "m3" },
-                ((RichTextBox)Named(new FrmDisplayMsg("t", new string[] { "T1", "T2" }, new string[] { "m1", "m2", "m3" }), "rtbMsg")).Lines);
+                ((RichTextBox)new FrmDisplayMsg("t", new string[] { "T1", "T2" }, new string[] { "m1", "m2", "m3" }).Controls["rtbMsg"]).Lines);
             Assert.Throws<InvalidCastException>(() => new FrmDisplayMsg("t", new ArrayList { 1 }));
         }
 
@@ -89,7 +84,7 @@ namespace Tests
                     Find(dialog, c => c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                     ((Button)Find(dialog, c => c is Button && c.Text == "Save")).PerformClick();
                 });
-                ((Button)Named(form, "CmdSave")).PerformClick();
+                ((Button)form.Controls["CmdSave"]).PerformClick();
             }
             Assert.Equal(new string[] { "一", "二" }, File.ReadAllLines(path));
             File.Delete(path);
@@ -100,19 +95,20 @@ namespace Tests
         {
             FrmDisplayMsg modeless = new FrmDisplayMsg("t", "m");
             modeless.Show();
-            ((Button)Named(modeless, "CmdClose")).PerformClick();
+            ((Button)modeless.Controls["CmdClose"]).PerformClick();
             Assert.True(modeless.IsDisposed);
 
             FrmDisplayMsg modal = new FrmDisplayMsg("t", "m");
-            Later(() => ((Button)Named(modal, "CmdClose")).PerformClick());
+            Later(() => ((Button)modal.Controls["CmdClose"]).PerformClick());
             Assert.Equal(DialogResult.Cancel, modal.ShowDialog());
 
             FrmDisplayMsg byEsc = new FrmDisplayMsg("t", "m");
             Later(() =>
             {
                 // Esc reaches the focused control as WM_KEYDOWN; the form's dialog keys handle it from there.
-                Message esc = Message.Create(Named(byEsc, "rtbMsg").Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero);
-                if (!Named(byEsc, "rtbMsg").PreProcessMessage(ref esc))
+                Control focused = byEsc.Controls["rtbMsg"];
+                Message esc = Message.Create(focused.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero);
+                if (!focused.PreProcessMessage(ref esc))
                     byEsc.DialogResult = DialogResult.Abort; // unhandled: end the dialog so that the test fails, not hangs
             });
             Assert.Equal(DialogResult.Cancel, byEsc.ShowDialog());
@@ -124,8 +120,8 @@ namespace Tests
             FrmReceiveStr form = new FrmReceiveStr("标题", "请输入");
             Later(() =>
             {
-                Named(form, "txtReturnmsg").Text = "  答复 ";
-                ((Button)Named(form, "CmdOK")).PerformClick();
+                form.Controls["txtReturnmsg"].Text = "  答复 ";
+                ((Button)form.Controls["CmdOK"]).PerformClick();
             });
             Assert.Equal(DialogResult.OK, form.ShowDialog());
             Assert.Equal("答复", form._ReceiveString);
@@ -139,11 +135,11 @@ namespace Tests
             bool stayedOpen = false;
             Later(() =>
             {
-                Named(form, "txtReturnmsg").Text = "   ";
+                form.Controls["txtReturnmsg"].Text = "   ";
                 Later(() => message = CloseMessageBox(form));
-                ((Button)Named(form, "CmdOK")).PerformClick();
+                ((Button)form.Controls["CmdOK"]).PerformClick();
                 stayedOpen = form.Visible;
-                ((Button)Named(form, "CmdCancel")).PerformClick();
+                ((Button)form.Controls["CmdCancel"]).PerformClick();
             });
             Assert.Equal(DialogResult.Cancel, form.ShowDialog());
             Assert.Equal("点击确定前,请先填写内容", message);
@@ -162,10 +158,10 @@ namespace Tests
                 Later(() => message = CloseMessageBox(form));
                 form.Close();
                 stayedOpen = form.Visible;
-                ((Button)Named(form, "CmdOK")).PerformClick();
+                ((Button)form.Controls["CmdOK"]).PerformClick();
             });
             Assert.Equal(DialogResult.OK, form.ShowDialog());
-            Assert.False(Named(form, "CmdCancel").Visible);
+            Assert.False(form.Controls["CmdCancel"].Visible);
             Assert.Equal("不允许取消!", message);
             Assert.True(stayedOpen);
             Assert.Equal("默认", form._ReceiveString);
