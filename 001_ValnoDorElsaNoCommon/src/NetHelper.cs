@@ -34,8 +34,7 @@ namespace ValnoDor.ElsaNo.Common
                     value = string.Format("\"{0}\"", value);
                 // An empty path is passed; the domain is required later when the collection is
                 // added to a CookieContainer.
-                Cookie n = new Cookie(arrCookieKV[0].Trim(), value, "", domain);
-                collection.Add(n);
+                collection.Add(new Cookie(arrCookieKV[0].Trim(), value, "", domain));
             }
             return collection;
         }
